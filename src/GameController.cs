@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using UnityEngine.SocialPlatforms;
 
 /// <summary>
 /// Base race controller: spawns obstacles and stars above the screen, scrolls them down with the

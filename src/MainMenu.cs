@@ -261,7 +261,7 @@ public class MainMenu : MonoBehaviour
         }
         if (!volumeOffImage)
         {
-            volumeOffImage = mainMenuTr.FindChild("VolumenButton/OnImage").GetComponent<Image>();
+            volumeOffImage = mainMenuTr.FindChild("VolumenButton/OffImage").GetComponent<Image>();
         }
         if (!musicOnImage)
         {
@@ -269,7 +269,7 @@ public class MainMenu : MonoBehaviour
         }
         if (!musicOffImage)
         {
-            musicOffImage = mainMenuTr.FindChild("MusicButton/OnImage").GetComponent<Image>();
+            musicOffImage = mainMenuTr.FindChild("MusicButton/OffImage").GetComponent<Image>();
         }
     }
 

@@ -1,0 +1,37 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// The race HUD on the canvas's "UI" object; each game mode has its own.
+/// </summary>
+public class UIController : MonoBehaviour
+{
+    public Animator animator;
+    public Text positionText;
+
+    public virtual void Awake()
+    {
+        if (!animator)
+            animator = GetComponent<Animator>();
+    }
+
+    /// <summary>
+    /// Plays the position change and shows the race position.
+    /// </summary>
+    protected void ShowPosition(string trigger, int position)
+    {
+        animator.SetTrigger(trigger);
+        positionText.text = position.ToString();
+    }
+
+    /// <summary>
+    /// Shows the first lives hearts and hides the rest.
+    /// </summary>
+    protected void ShowHearts(Image[] hearts, int lives)
+    {
+        for (int i = 0; i < hearts.Length; i++)
+        {
+            hearts[i].gameObject.SetActive(i < lives);
+        }
+    }
+}
