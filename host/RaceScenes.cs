@@ -34,7 +34,7 @@ static class RaceScenes
         var game = Race<GameControllerChampionship, UIControllerChampionship>(typeof(PlayerCarChampionship), typeof(AnimationsFinisherChampionship), out Transform ui);
         Scene.SpriteObject("DirectionArrow", null, Scene.Sprite("arrow"), 0, -3);
         game.enemies = Enemies(game.road);
-        game.ingameHud.positionText = Scene.Label("PositionText", ui, "4");
+        ((UIControllerChampionship)game.ingameHud).positionText = Scene.Label("PositionText", ui, "4");
         game.enemiesSpawnDistance = new float[game.enemies.Length];
         game.championshipPrefab = ChampionshipPrefab();
         game.circuitResults = CircuitResults(game, game.ButtonResultsCircuitContinuar, game.ButtonResultsCircuitSalir, game.ButtonConfirmationYes);
@@ -45,7 +45,7 @@ static class RaceScenes
     {
         var game = Race<GameControllerAutowin, UIControllerAutowin>(typeof(PlayerCarAutowin), typeof(AnimationsFinisher), out Transform ui);
         game.enemies = Enemies(game.road);
-        game.ingameHud.positionText = Scene.Label("PositionText", ui, "4");
+        ((UIControllerChampionship)game.ingameHud).positionText = Scene.Label("PositionText", ui, "4");
         // Where each rival waits, circuit after circuit
         game.enemiesSpawnDistance = new float[] { 6, 3, 0, 7, 4, 1, 8, 5, 2 };
         game.championshipPrefab = ChampionshipPrefab();
@@ -164,7 +164,8 @@ static class RaceScenes
         Transform canvas = GameObject.Find("Canvas").transform;
         GameObject panel = Scene.Picture("CircuitResults", canvas, Scene.Sprite("resultsPanel")).gameObject;
         ResultsCircuit results = panel.AddComponent<ResultsCircuit>();
-        results.arrowsSprites = new[] { Scene.Sprite("arrowDown"), Scene.Sprite("arrowUp"), Scene.Sprite("arrowSame") };
+        // InsertNewScores marks 0 for a player moved ahead, 1 for one pushed back and 2 for no change
+        results.arrowsSprites = new[] { Scene.Sprite("arrowUp"), Scene.Sprite("arrowDown"), Scene.Sprite("arrowSame") };
         results.playerNameText = new Text[4];
         results.playerPointsText = new Text[4];
         results.playerArrow = new Image[4];

@@ -45,8 +45,8 @@ public class RoadController : MonoBehaviour
                 module.position = new Vector3(module.position.x, module.position.y + moduleLength * modules.Length, module.position.z);
             }
         }
-        Scroll(startingLine);
-        Scroll(finishLine);
+        ScrollLine(startingLine);
+        ScrollLine(finishLine);
     }
 
     private void Scroll(Transform tr)
@@ -54,6 +54,16 @@ public class RoadController : MonoBehaviour
         if (tr && tr.gameObject.activeSelf)
         {
             tr.position = new Vector3(tr.position.x, tr.position.y - scrollVelocity * Time.deltaTime, tr.position.z);
+        }
+    }
+
+    // A line that has left the screen is hidden until it is set again
+    private void ScrollLine(Transform line)
+    {
+        Scroll(line);
+        if (line && line.position.y <= modulePositionDestroy)
+        {
+            line.gameObject.SetActive(false);
         }
     }
 

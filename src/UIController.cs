@@ -7,21 +7,11 @@ using UnityEngine.UI;
 public class UIController : MonoBehaviour
 {
     public Animator animator;
-    public Text positionText;
 
     public virtual void Awake()
     {
         if (!animator)
             animator = GetComponent<Animator>();
-    }
-
-    /// <summary>
-    /// Plays the position change and shows the race position.
-    /// </summary>
-    protected void ShowPosition(string trigger, int position)
-    {
-        animator.SetTrigger(trigger);
-        positionText.text = position.ToString();
     }
 
     /// <summary>

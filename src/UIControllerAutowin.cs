@@ -1,25 +1,12 @@
 using UnityEngine;
 
 /// <summary>
-/// Autowin championship HUD: the player's race position.
+/// Autowin championship HUD: the championship's, reading the autowin race's position.
 /// </summary>
-public class UIControllerAutowin : UIController
+public class UIControllerAutowin : UIControllerChampionship
 {
-    private GameControllerAutowin game;
-
-    public override void Awake()
+    protected override int PlayerPosition()
     {
-        base.Awake();
-        game = GameObject.Find("GameManager").GetComponent<GameControllerAutowin>();
-    }
-
-    public void PositionUpTrigger()
-    {
-        ShowPosition("PositionUp", game.playerPosition);
-    }
-
-    public void PositionDownTrigger()
-    {
-        ShowPosition("PositionDown", game.playerPosition);
+        return GameObject.Find("GameManager").GetComponent<GameControllerAutowin>().playerPosition;
     }
 }

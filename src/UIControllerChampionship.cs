@@ -1,25 +1,27 @@
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
-/// Championship HUD: the player's race position.
+/// Championship HUD: the player's race position, played by the animator and shown in a text.
 /// </summary>
 public class UIControllerChampionship : UIController
 {
-    private GameControllerChampionship game;
-
-    public override void Awake()
-    {
-        base.Awake();
-        game = GameObject.Find("GameManager").GetComponent<GameControllerChampionship>();
-    }
+    public Text positionText;
 
     public void PositionUpTrigger()
     {
-        ShowPosition("PositionUp", game.playerPosition);
+        animator.SetTrigger("PositionUp");
+        positionText.text = PlayerPosition().ToString();
     }
 
     public void PositionDownTrigger()
     {
-        ShowPosition("PositionDown", game.playerPosition);
+        animator.SetTrigger("PositionDown");
+        positionText.text = PlayerPosition().ToString();
+    }
+
+    protected virtual int PlayerPosition()
+    {
+        return GameObject.Find("GameManager").GetComponent<GameControllerChampionship>().playerPosition;
     }
 }

@@ -69,6 +69,33 @@ static class Play
         Assert.True(condition());
     }
 
+    /// <summary>Drives the player's car in two-button mode, out of the lane of whatever comes
+    /// toward it, until the condition holds.</summary>
+    public static void Drive(Func<bool> until)
+    {
+        Run("c");
+        for (int frame = 0; frame < 5400 && !until(); frame++)
+        {
+            PlayerCar car = Get<PlayerCar>("PlayerCar");
+            float[] rails = car.road.railsX;
+            string key = "wait 0";
+            if (car.state == PlayerCar.State.Idle && Blocked(car, rails[car.rail]))
+            {
+                if (car.rail > 0 && !Blocked(car, rails[car.rail - 1])) key = "j";
+                else if (car.rail < rails.Length - 1 && !Blocked(car, rails[car.rail + 1])) key = "c";
+            }
+            Run(key);
+        }
+        Assert.True(until());
+    }
+
+    static bool Blocked(PlayerCar car, float x)
+    {
+        float y = car.transform.position.y;
+        return Engine.Objects.Any(o => (o.tag == "Obstacle" || o.GetComponent<EnemyController>())
+            && Math.Abs(o.transform.position.x - x) < 1.5f && o.transform.position.y > y - 2.5f && o.transform.position.y < y + 9);
+    }
+
     /// <summary>A 30 by 20 PNG picture shipped with the tests.</summary>
     public static string CarPicture { get { return Path.Combine(AppContext.BaseDirectory, "data", "car.png"); } }
 }
