@@ -78,7 +78,6 @@ namespace UnityEngine
     public static class Screen
     {
         public static int width { get { return 720; } }
-        public static int height { get { return 1280; } }
     }
 
     public static class Debug

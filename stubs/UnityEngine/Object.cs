@@ -34,15 +34,14 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original)
         {
-            GameObject source = AsGameObject(original);
-            return Instantiate(original, source.transform.position, new Quaternion());
+            return Instantiate(original, ((GameObject)original).transform.position, new Quaternion());
         }
 
         /// <summary>A deep copy of the object tree: components' fields copied, arrays copied, references
         /// into the copied tree pointed at the copies.</summary>
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
-            GameObject source = AsGameObject(original);
+            var source = (GameObject)original;
             var map = new Dictionary<Object, Object>();
             GameObject copy = CopyTree(source, null, map);
             foreach (Object o in map.Values)
@@ -50,10 +49,8 @@ namespace UnityEngine
             copy.name = source.name + "(Clone)";
             copy.transform.position = position;
             Engine.Wake(copy);
-            return original is Component ? map[original] : copy;
+            return copy;
         }
-
-        static GameObject AsGameObject(Object o) { return o as GameObject ?? ((Component)o).gameObject; }
 
         static GameObject CopyTree(GameObject source, Transform parent, Dictionary<Object, Object> map)
         {
@@ -110,7 +107,7 @@ namespace UnityEngine
         /// <summary>Keeps the object's root across LoadLevel.</summary>
         public static void DontDestroyOnLoad(Object o)
         {
-            Transform t = AsGameObject(o).transform;
+            Transform t = (o as GameObject ?? ((Component)o).gameObject).transform;
             while (t.parent) t = t.parent;
             t.gameObject.keptOnLoad = true;
         }
@@ -133,17 +130,15 @@ namespace UnityEngine
         public Transform transform { get; }
 
         /// <summary>Joins the scene; a UI object asks for typeof(RectTransform) among the components.</summary>
-        public GameObject(string name, params Type[] components)
+        public GameObject(string name, params Type[] componentTypes)
         {
             this.name = name;
-            bool rect = Array.IndexOf(components, typeof(RectTransform)) >= 0;
+            bool rect = Array.IndexOf(componentTypes, typeof(RectTransform)) >= 0;
             transform = (Transform)AttachComponent(rect ? new RectTransform() : new Transform());
             Engine.Join(this);
-            foreach (Type type in components)
+            foreach (Type type in componentTypes)
                 if (!typeof(Transform).IsAssignableFrom(type)) AddComponent(type);
         }
-
-        public GameObject gameObject { get { return this; } }
 
         public bool activeInHierarchy
         {
@@ -280,10 +275,6 @@ namespace UnityEngine
 
         static float Degrees(float angle) { return ((angle % 360f) + 360f) % 360f; }
 
-        public int childCount { get { return children.Count; } }
-
-        public Transform GetChild(int index) { return children[index]; }
-
         /// <summary>A child by name, or by a path such as "a/b"; inactive children included.</summary>
         public Transform FindChild(string path)
         {
@@ -295,8 +286,6 @@ namespace UnityEngine
             }
             return current;
         }
-
-        public Transform Find(string path) { return FindChild(path); }
 
         public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
     }
