@@ -15,7 +15,8 @@ public static class Player
         while ((line = Console.ReadLine()) != null && Run(line)) { }
     }
 
-    /// <summary>Registers the scenes and loads the first one.</summary>
+    /// <summary>Registers the scenes, loads the first one and runs its Starts, as the player does
+    /// before it draws.</summary>
     public static void Start()
     {
         Engine.Reset();
@@ -25,6 +26,7 @@ public static class Player
         Engine.RegisterScene("Scene04", RaceScenes.BuildAutowin);
         Engine.RegisterScene("Scene05", RaceScenes.BuildChampionship);
         Engine.LoadLevel("MainMenu");
+        Engine.RunStarts();
     }
 
     /// <summary>Runs one command; false once the game is over.</summary>
@@ -34,6 +36,7 @@ public static class Player
         int space = line.IndexOf(' ');
         string command = space < 0 ? line : line.Substring(0, space);
         string argument = space < 0 ? string.Empty : line.Substring(space + 1).Trim();
+        bool numeric = float.TryParse(argument, NumberStyles.Float, CultureInfo.InvariantCulture, out float number);
         switch (command.ToLowerInvariant())
         {
             case "": return true;
@@ -41,9 +44,9 @@ public static class Player
             case "screen": Console.Write(Screen()); return true;
             case "java": GameObject.Find("AndroidPlug").SendMessage("MessageFromJava", argument); break;
             case "png": GameObject.Find("AndroidPlug").SendMessage("LoadPng", argument); break;
-            case "touch": Input.AddTouch(float.Parse(argument, CultureInfo.InvariantCulture)); break;
-            case "wait":
-                for (int frames = (int)Math.Round(float.Parse(argument, CultureInfo.InvariantCulture) * Application.targetFrameRate); frames > 1; frames--)
+            case "touch" when numeric: Input.AddTouch(number); break;
+            case "wait" when numeric:
+                for (int frames = (int)Math.Round(number * Application.targetFrameRate); frames > 1; frames--)
                 {
                     Engine.Frame();
                     if (Engine.QuitRequested) return false;

@@ -10,6 +10,7 @@ public class MenuTests
     public void AnyKeyLeavesTheTitleForTheMainMenuWithMusicAndDeviceId()
     {
         Play.Start();
+        Assert.DoesNotContain("MainMenuMain", Play.Screen);
         Play.Run("wait 0.5");
         Assert.Contains("TitleScreen", Play.Screen);
 

@@ -84,13 +84,8 @@ namespace UnityEngine
         {
             Time.Advance();
             Input.BeginFrame();
-            var behaviours = new List<MonoBehaviour>();
-            foreach (GameObject go in objects.ToArray())
-                foreach (Component c in go.components)
-                    if (c is MonoBehaviour mb) behaviours.Add(mb);
-            foreach (MonoBehaviour mb in behaviours)
-                if (Live(mb) && !mb.started) { mb.started = true; Call(mb, "Start"); }
-            foreach (MonoBehaviour mb in behaviours)
+            RunStarts();
+            foreach (MonoBehaviour mb in Behaviours())
                 if (Live(mb) && mb.started) Call(mb, "Update");
             RunInvocations();
             foreach (GameObject go in objects.ToArray())
@@ -104,6 +99,23 @@ namespace UnityEngine
                 pendingLevel = null;
                 LoadLevel(level);
             }
+        }
+
+        /// <summary>Calls the Starts still due: each frame before the Updates, and at the start before the
+        /// player draws the first frame.</summary>
+        public static void RunStarts()
+        {
+            foreach (MonoBehaviour mb in Behaviours())
+                if (Live(mb) && !mb.started) { mb.started = true; Call(mb, "Start"); }
+        }
+
+        static List<MonoBehaviour> Behaviours()
+        {
+            var behaviours = new List<MonoBehaviour>();
+            foreach (GameObject go in objects.ToArray())
+                foreach (Component c in go.components)
+                    if (c is MonoBehaviour mb) behaviours.Add(mb);
+            return behaviours;
         }
 
         static bool Live(MonoBehaviour mb) { return !mb.destroyed && mb.enabled && mb.awoken && mb.gameObject.activeInHierarchy; }
