@@ -1,6 +1,7 @@
 // The host's builder for the MainMenu scene: the objects the menu's scripts find by name or get
 // through the Inspector, and each button's OnClick as the scene would wire it.
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 static class MenuScene
@@ -117,7 +118,7 @@ static class MenuScene
             // The scene wires the second and third cups the other way round; CampeonatoCopaEnter swaps them back
             new[] { 0, 2, 1 }, menu.CampeonatoCopaEnter);
         menu.survivalCocheSelButtons = CarChoice("SurvivalSeleccionVehiculo", m, menu, out menu.survivalCocheImage);
-        menu.survivalFaseSelButtons = TrackChoice("SurvivalSeleccionFase", m, "Fase", menu.SeleccionFaseAtras, new[] { 0, 1, 2 }, menu.SurvivalFaseEnter);
+        menu.survivalFaseSelButtons = TrackChoice("SurvivalSeleccionFase", m, "Fase", menu.SeleccionFaseAtras, new[] { 0, 1, 2 }, menu.SurvivalFaseEnter, menu.SurvivalFaseHover);
         menu.versusCoche1SelButtons = CarChoice("VersusSeleccionVehiculo1", m, menu, out menu.versusCoche1Image);
         menu.versusCoche2SelButtons = CarChoice("VersusSeleccionVehiculo2", m, menu, out menu.versusCoche2Image);
         menu.versusFaseSelButtons = TrackChoice("VersusSeleccionFase", m, "Fase", menu.SeleccionFaseAtras, new[] { 0, 1, 2 }, menu.VersusFaseEnter);
@@ -177,8 +178,10 @@ static class MenuScene
         };
     }
 
-    /// <summary>A cup or track panel: one button per road id, and back.</summary>
-    static Button[] TrackChoice(string name, Transform parent, string label, UnityEngine.Events.UnityAction back, int[] ids, System.Action<int> enter)
+    /// <summary>A cup or track panel: one button per road id, and back; hover, where given, is each
+    /// track button's PointerEnter entry in its EventTrigger.</summary>
+    static Button[] TrackChoice(string name, Transform parent, string label, UnityEngine.Events.UnityAction back, int[] ids, System.Action<int> enter,
+        System.Action<int> hover = null)
     {
         RectTransform panel = Scene.Panel(name, parent);
         var buttons = new Button[ids.Length + 1];
@@ -186,6 +189,10 @@ static class MenuScene
         {
             int id = ids[i];
             buttons[i] = Scene.Button(label + i + "Button", panel, label + " " + (i + 1), () => enter(id));
+            if (hover == null) continue;
+            var entry = new EventTrigger.Entry { eventID = EventTriggerType.PointerEnter };
+            entry.callback.AddListener(data => hover(id));
+            buttons[i].gameObject.AddComponent<EventTrigger>().triggers.Add(entry);
         }
         buttons[ids.Length] = Scene.Button("AtrasButton", panel, "Atrás", back);
         return buttons;

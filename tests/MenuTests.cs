@@ -42,6 +42,17 @@ public class MenuTests
     }
 
     [Fact]
+    public void HighlightingASurvivalTrackPreviewsItsRoad()
+    {
+        Play.ToMainMenu();
+        Play.Choose(1);
+        Play.Choose(1);
+        Play.Run("k", "wait 0");
+        Assert.Contains("Fase1Button <highlighted>", Play.Screen);
+        Assert.Matches("Road0 .* \\[road1\\]", Play.Screen);
+    }
+
+    [Fact]
     public void SoundAndMusicSwitchOffAndOnWithTheirIcons()
     {
         Play.ToMainMenu();

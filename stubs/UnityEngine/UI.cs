@@ -7,12 +7,20 @@ using UnityEngine.Events;
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
 
     public class UnityEvent
     {
         readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) { listeners.Add(call); }
         public void Invoke() { foreach (UnityAction call in listeners.ToArray()) call(); }
+    }
+
+    public class UnityEvent<T0>
+    {
+        readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
+        public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
+        public void Invoke(T0 arg0) { foreach (UnityAction<T0> call in listeners.ToArray()) call(arg0); }
     }
 }
 
@@ -89,6 +97,28 @@ namespace UnityEngine.EventSystems
     public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
     public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
     public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
+
+    public enum EventTriggerType { PointerEnter }
+
+    /// <summary>The Inspector's event list on an object: each entry's callback runs on its event.</summary>
+    public class EventTrigger : MonoBehaviour, IPointerEnterHandler
+    {
+        public class TriggerEvent : UnityEvent<BaseEventData> { }
+
+        public class Entry
+        {
+            public EventTriggerType eventID;
+            public TriggerEvent callback = new TriggerEvent();
+        }
+
+        public List<Entry> triggers = new List<Entry>();
+
+        public void OnPointerEnter(PointerEventData eventData)
+        {
+            foreach (Entry entry in triggers)
+                if (entry.eventID == EventTriggerType.PointerEnter) entry.callback.Invoke(eventData);
+        }
+    }
 
     public static class ExecuteEvents
     {
