@@ -15,8 +15,7 @@ public static class Player
         while ((line = Console.ReadLine()) != null && Run(line)) { }
     }
 
-    /// <summary>Registers the scenes, loads the first one and runs its Starts, as the player does
-    /// before it draws.</summary>
+    /// <summary>Registers the scenes and loads the first one.</summary>
     public static void Start()
     {
         Engine.Reset();
@@ -26,7 +25,6 @@ public static class Player
         Engine.RegisterScene("Scene04", RaceScenes.BuildAutowin);
         Engine.RegisterScene("Scene05", RaceScenes.BuildChampionship);
         Engine.LoadLevel("MainMenu");
-        Engine.RunStarts();
     }
 
     /// <summary>Runs one command; false once the game is over.</summary>

@@ -92,7 +92,9 @@ public class RaceTests
 
         Play.Run("k");
         Assert.Contains("PlayAgainButton <highlighted>", Play.Screen);
-        Play.Run("l", "wait 1");
+        Play.Run("l");
+        Assert.DoesNotContain("resultsPanel", Play.Screen);
+        Play.Run("wait 1");
         Assert.Equal(2, Log.Split("Loading scene Scene02").Length - 1);
         Assert.Contains("Heart2", Play.Screen);
         Play.Get<PlayerCar>("PlayerCar").SetInmortal(true);

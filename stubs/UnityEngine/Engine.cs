@@ -52,7 +52,8 @@ namespace UnityEngine
             Application.targetFrameRate = 30;
         }
 
-        /// <summary>Builds the scene at once; its objects wake after the whole scene is built.</summary>
+        /// <summary>Builds the scene at once; its objects wake after the whole scene is built and start
+        /// before the player draws it.</summary>
         public static void LoadLevel(string name)
         {
             foreach (GameObject go in objects.ToArray())
@@ -68,6 +69,7 @@ namespace UnityEngine
                 if (go.activeInHierarchy)
                     foreach (Component c in go.components.ToArray())
                         if (c is MonoBehaviour mb && !mb.awoken && !mb.destroyed) Awake(mb);
+            RunStarts();
         }
 
         /// <summary>Takes a built object tree out of the scene: a prefab, read only by Instantiate.</summary>
@@ -101,9 +103,8 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Calls the Starts still due: each frame before the Updates, and at the start before the
-        /// player draws the first frame.</summary>
-        public static void RunStarts()
+        /// <summary>Calls the Starts still due: each frame before the Updates, and after a scene loads.</summary>
+        static void RunStarts()
         {
             foreach (MonoBehaviour mb in Behaviours())
                 if (Live(mb) && !mb.started) { mb.started = true; Call(mb, "Start"); }
