@@ -56,9 +56,10 @@ public class GameControllerVersus : GameController
     public override void Update()
     {
         // Taps are routed by screen half. A touch at exactly half the width goes to player two,
-        // and every touch in the frame counts, so both players can tap at once.
-        if (Input.GetMouseButtonDown(0))
-            for (int i = 0; i < Input.touches.Length; ++i)
+        // and every touch that begins in the frame counts, so both players can tap at once and a
+        // finger held down does not press again.
+        for (int i = 0; i < Input.touches.Length; ++i)
+            if (Input.touches[i].phase == TouchPhase.Began)
             {
                 if (Input.touches[i].position.x < Screen.width * 0.5f)
                 {
@@ -332,10 +333,9 @@ public class GameControllerVersus : GameController
             // SetCar2 runs half a second later, because the component removed with Destroy is only
             // gone at the end of the frame.
             Invoke("SetCar2", 0.5f);
-            // Player two gets the same starting lives as player one, but only on this swap path. A
-            // personalised sprite keeps the field's default of 3.
-            carlifesP2 = carlifes;
         }
+        // Player two gets the same starting lives as player one.
+        carlifesP2 = carlifes;
 
     }
 

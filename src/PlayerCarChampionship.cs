@@ -189,9 +189,8 @@ public class PlayerCarChampionship : PlayerCar
 
     public override void BigButton2Preshed()
     {
-        // Unlike button 1, this press is not gated by controlable, so a right move can start
-        // during a crash spin.
-        if (rail < road.railsX.Length - 1)
+        // Like button 1, this press only moves the car while it is controlable.
+        if (controlable && rail < road.railsX.Length - 1)
         {
             animator.SetTrigger("TurnRight");
             state = State.TurningRight;

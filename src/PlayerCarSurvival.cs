@@ -110,8 +110,8 @@ public class PlayerCarSurvival : PlayerCar
 
     public override void BigButton2Preshed()
     {
-        // This is not gated by controlable, and it locks the car into two-button mode.
-        if (rail < road.railsX.Length - 1)
+        // This only moves the car while it is controlable, and it locks the car into two-button mode.
+        if (controlable && rail < road.railsX.Length - 1)
         {
             animator.SetTrigger("TurnRight");
             state = State.TurningRight;

@@ -65,6 +65,8 @@ public class RaceTests
         Assert.Contains("Heart1", Play.Screen);
         Assert.DoesNotContain("Heart2", Play.Screen);
         Assert.True(car.drifting);
+        Play.Run("c", "wait 0.5");
+        Assert.Equal(0, car.transform.position.x);
         Play.WaitFor(() => car.controlable);
         Assert.Equal(new Vector3(0, -6, 0).ToString(), car.transform.position.ToString());
         Assert.False(car.inmortal);
@@ -247,6 +249,20 @@ public class RaceTests
     }
 
     [Fact]
+    public void AnObstacleTakesBothButtonsFromTheChampionshipCarUntilItsSpinEnds()
+    {
+        Play.ToMainMenu();
+        Play.StartRace(0);
+        Play.Run("wait 2.5");
+        var car = Play.Get<PlayerCar>("PlayerCar");
+        GameObject obstacle = Play.Get<GameController>("GameManager").obstaclesPrefabs[0];
+        UnityEngine.Object.Instantiate(obstacle, car.transform.position, new Quaternion());
+        Play.Run("wait 0", "c", "wait 0.5");
+        Assert.False(car.controlable);
+        Assert.Equal(0, car.transform.position.x);
+    }
+
+    [Fact]
     public void AutowinChampionshipIsWonByButtonOneOverThreeCircuits()
     {
         Play.ToMainMenu();
@@ -289,6 +305,10 @@ public class RaceTests
         Play.Run("j", "c", "wait 1");
         Assert.Equal(-3, car1.position.x);
         Assert.Equal(1, car2.position.x);
+        Input.AddTouch(100, TouchPhase.Stationary);
+        Play.Run("touch 600", "wait 1");
+        Assert.Equal(-3, car1.position.x);
+        Assert.Equal(3, car2.position.x);
 
         Play.Run("wait 2");
         HitBy(o => IsObstacle(o) && o.transform.position.x > 0, "PlayerCar P2");
@@ -303,6 +323,23 @@ public class RaceTests
         Assert.Matches("TimeText \"\\d+:\\d\\d\"", screen);
         Assert.Contains("Ganador=2", Log);
         Assert.True(PlayerPrefs.HasKey("ScoreVersus"));
+    }
+
+    [Fact]
+    public void APersonalizedPlayerTwoGetsTheChosenLivesToo()
+    {
+        Play.ToMainMenu();
+        Play.Choose(3);
+        Play.Choose(0);
+        Play.Run("l", "png " + Play.CarPicture, "k", "k", "k", "k", "k", "k", "k", "k", "k", "k", "k", "l", "wait 1");
+        Play.Choose(1);
+        Play.Run("k", "k", "k", "k", "k", "l", "l", "k", "k", "l", "wait 1");
+        Play.Choose(2);
+        Play.StartRace(2);
+        Play.Run("wait 2.5");
+        Play.Get<PlayerCar>("PlayerCar").SetInmortal(true);
+        HitBy(o => IsObstacle(o) && o.transform.position.x > 0, "PlayerCarP2");
+        Assert.Contains("ScoreText \"Jugador\\n1\"", Play.Screen);
     }
 
     [Fact]

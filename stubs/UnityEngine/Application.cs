@@ -37,9 +37,12 @@ namespace UnityEngine
 
     public enum KeyCode { None, Space, Return, Escape, C, J, K, L, R, Z }
 
+    public enum TouchPhase { Began, Stationary }
+
     public struct Touch
     {
         public Vector2 position;
+        public TouchPhase phase;
     }
 
     /// <summary>A key the host gives goes down in the next frame and up in the one after.</summary>
@@ -51,7 +54,8 @@ namespace UnityEngine
 
         public static void PressKey(KeyCode key) { next.Add(key); }
 
-        public static void AddTouch(float x) { nextTouches.Add(new Touch { position = new Vector2(x, 0) }); }
+        /// <summary>A finger at screen x in the next frame: one that touches down, or one still held.</summary>
+        public static void AddTouch(float x, TouchPhase phase = TouchPhase.Began) { nextTouches.Add(new Touch { position = new Vector2(x, 0), phase = phase }); }
 
         internal static void BeginFrame()
         {
@@ -70,8 +74,7 @@ namespace UnityEngine
 
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
-        public static bool anyKeyDown { get { return down.Count > 0 || frameTouches.Length > 0; } }
-        public static bool GetMouseButtonDown(int button) { return button == 0 && frameTouches.Length > 0; }
+        public static bool anyKeyDown { get { return down.Count > 0 || Array.Exists(frameTouches, t => t.phase == TouchPhase.Began); } }
         public static Touch[] touches { get { return frameTouches; } }
     }
 
