@@ -67,7 +67,7 @@ public class CarMenu : MonoBehaviour
 
 			case State.GOING_OUT :
 				// Slowly move to out position
-				transform.position = Vector3.Slerp(transform.position, 
+				transform.position = Vector3.Lerp(transform.position, 
 					outPosition, inOutVelocity);
 
 				// Check if we reached out yet. Checking if height is within

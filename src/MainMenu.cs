@@ -166,12 +166,12 @@ public class MainMenu : MonoBehaviour
                 if (!go.GetComponent<Parameters>().imthefirst)
                 {
                     firstLoad = false;
-                    Destroy(go);
+                    DestroyImmediate(go);
                 }
             }
         }
-        // Looked up by name after the duplicates were destroyed. The kept object must be named
-        // exactly "Parameters".
+        // Looked up by name after the duplicates were destroyed at once, so only the kept object
+        // is found. It must be named exactly "Parameters".
         parameters = GameObject.Find("Parameters").GetComponent<Parameters>();
 
         // Animation stuff
@@ -533,7 +533,9 @@ public class MainMenu : MonoBehaviour
         currentCocheSelTr = campeonatoCocheSelTr;
         currentCocheSelButtons = campeonatoCocheSelButtons;
 
+        car.SetSprite(parameters.actualCarSprites[car1SpriteId]);
         car.ComeInFromDown();
+        campeonatoCocheImage.sprite = parameters.actualCarSprites[car1SpriteId];
         state = MenuState.TRANSITION_DESP;
         nextState = MenuState.SELECT_CAR;
         gameModeSelected = GameMode.CAMPEONATO;
@@ -1170,9 +1172,11 @@ public class MainMenu : MonoBehaviour
                     personalizarButtons[i].transform.FindChild("Image").GetComponent<Image>().sprite = personalizarIconsSprites[i];
                 }
                 // Icons are reset before the default textures are restored in Parameters.
-                // Afterwards the dialog closes, but the customise buttons are not reselected.
+                // Afterwards the dialog closes and control goes back to the customise buttons.
                 parameters.ResetDefaultTextures();
                 confirmacionTr.gameObject.SetActive(false);
+                currentButtons = personalizarButtons;
+                buttonSelected = -1;
                 break;
         }
     }
@@ -1402,8 +1406,7 @@ public class MainMenu : MonoBehaviour
     }
 
     /// <summary>
-    /// The sprite ids are read after the preview images are set, so those images use the ids from
-    /// before loading.
+    /// Loads the saved settings into the menu, the car previews included.
     /// </summary>
     private void LoadParameters()
     {
@@ -1418,10 +1421,10 @@ public class MainMenu : MonoBehaviour
                 pImage.sprite = parameters.actualCarSprites[i];
             }
         }
-        // With the ids still at their defaults, all three mode previews show sprite 0.
-        campeonatoCocheImage.sprite = parameters.actualCarSprites[car1SpriteId];
-        survivalCocheImage.sprite = parameters.actualCarSprites[car1SpriteId];
-        versusCoche1Image.sprite = parameters.actualCarSprites[car1SpriteId];
+        // The previews show the saved car, read before the menu's own ids are set below.
+        campeonatoCocheImage.sprite = parameters.actualCarSprites[parameters.car1SpriteId];
+        survivalCocheImage.sprite = parameters.actualCarSprites[parameters.car1SpriteId];
+        versusCoche1Image.sprite = parameters.actualCarSprites[parameters.car1SpriteId];
         for (int i = 0; i < parameters.obstacleSpritePersonalized.Length; i++)
         {
             if (parameters.obstacleSpritePersonalized[i])

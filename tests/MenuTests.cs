@@ -39,6 +39,9 @@ public class MenuTests
         Play.Run("return", "wait 1");
         Assert.Contains("CampeonatoSeleccionVehiculo", Play.Screen);
         Assert.Contains("FlechaButton <highlighted>", Play.Screen);
+
+        Play.Run("k", "l", "wait 0");
+        Assert.Matches("(?m)^Car \\(0\\.0, ", Play.Screen);
     }
 
     [Fact]
@@ -87,7 +90,10 @@ public class MenuTests
 
         Play.Run("k", "k", "l", "wait 1");
         Play.Choose(2);
-        Play.StartRace(1);
+        Play.Choose(1);
+        Play.Run("l");
+        Play.Choose(1);
+        Play.Choose(0);
         RoadController road = Play.Get<RoadController>("Road Manager");
         Assert.Equal(2, road.railsX.Length);
         Assert.Equal(16, road.startScrollVelocity);
@@ -95,6 +101,10 @@ public class MenuTests
 
         Play.Restart();
         Play.Run("j", "wait 1");
+        Play.Choose(0);
+        Assert.Contains("Sprite (0.0, -2.0) [car1]", Play.Screen);
+        Assert.Contains("CocheImage [car1]", Play.Screen);
+        Play.Choose(2);
         Play.Choose(3);
         Play.Choose(1);
         screen = Play.Screen;
@@ -131,6 +141,8 @@ public class MenuTests
         Play.Run("l", "k", "l");
         Assert.DoesNotContain("Confirmacion", Play.Screen);
         Assert.Matches(DefaultIcon, Play.Screen);
+        Play.Run("space");
+        Assert.Contains("Coche0Button <highlighted>", Play.Screen);
 
         Play.Restart();
         Play.Run("j", "wait 1");

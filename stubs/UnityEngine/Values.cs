@@ -10,35 +10,15 @@ namespace UnityEngine
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
 
         public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
-        public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
 
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
         public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
         public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
-        public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
-
-        public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
 
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
         {
             t = Mathf.Clamp01(t);
             return a + (b - a) * t;
-        }
-
-        /// <summary>Turns a toward b through the angle between them, lengths interpolated.</summary>
-        public static Vector3 Slerp(Vector3 a, Vector3 b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            float la = a.magnitude, lb = b.magnitude;
-            if (la < 1e-6f || lb < 1e-6f) return Lerp(a, b, t);
-            Vector3 na = a / la, nb = b / lb;
-            float dot = Mathf.Clamp(Dot(na, nb), -1f, 1f);
-            Vector3 side = nb - na * dot;
-            if (side.magnitude < 1e-6f)
-                side = Math.Abs(na.x) < 0.9f ? new Vector3(1, 0, 0) - na * na.x : new Vector3(0, 1, 0) - na * na.y;
-            side = side / side.magnitude;
-            float angle = (float)Math.Acos(dot) * t;
-            return (na * (float)Math.Cos(angle) + side * (float)Math.Sin(angle)) * (la + (lb - la) * t);
         }
 
         public override string ToString() { return string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:0.0}, {1:0.0}, {2:0.0})", x, y, z); }
