@@ -118,7 +118,7 @@ public class ChampionshipController : MonoBehaviour {
                 int indexAux = playerIndices[i - 1];
                 playerIndices[i-1] = playerIndices[i];
                 playerIndices[i] = indexAux;
-                // The player moved ahead gets 1 and the one pushed back 0; a later swap can
+                // The player moved ahead gets 0 and the one pushed back 1; a later swap can
                 // overwrite these marks.
                 playerUpDown[playerIndices[i]] = 1;
                 playerUpDown[playerIndices[i-1]] = 0;

@@ -16,8 +16,8 @@ public class EngineVibration : MonoBehaviour {
 	// Use this for initialization
 	void Start ()
     {
-        // Saved but never read; the shake is applied from the current position.
-        originalYPosition = transform.position.y;
+        // The shake is applied around this height.
+        originalYPosition = transform.localPosition.y;
 	}
 
 	// Update is called once per frame
@@ -26,8 +26,7 @@ public class EngineVibration : MonoBehaviour {
         var newPos = new Vector3(
     Mathf.Sin(Time.realtimeSinceStartup * xvib1) * xvib2, Mathf.Sin(Time.realtimeSinceStartup * yvib1) * yvib2, 0);
 
-        // The offset is added every frame without resetting, so the position drifts instead of
-        // staying near its start.
-        transform.position += newPos;
+        // The offset is taken from the original position each frame, so it stays near its start.
+        transform.localPosition = newPos + new Vector3(0, originalYPosition, 0);
     }
 }

@@ -217,9 +217,8 @@ public class GameController : MonoBehaviour {
 						GameObject go = obstacles[i];
 						go.transform.position = new Vector3(go.transform.position.x, go.transform.position.y - road.scrollVelocity*Time.deltaTime, go.transform.position.z);
 						if (go.transform.position.y<=-obstaclesSpawnPointY){
-								// Removing while iterating forward skips the next element for this
-								// frame; it is moved on the next frame.
-								obstacles.RemoveAt(i);
+								// The index steps back so the next element is still moved this frame.
+								obstacles.RemoveAt(i--);
 								Destroy(go);
 						}
 				}
@@ -244,7 +243,7 @@ public class GameController : MonoBehaviour {
 						GameObject go = stars[i];
 						go.transform.position = new Vector3(go.transform.position.x, go.transform.position.y - road.scrollVelocity*Time.deltaTime, go.transform.position.z);
 						if (go.transform.position.y<=-obstaclesSpawnPointY){
-								stars.RemoveAt(i);
+								stars.RemoveAt(i--);
 								Destroy(go);
 						}
 				}

@@ -377,7 +377,7 @@ public class GameControllerChampionship : GameController {
 				//Puntos
 				parameters.Add("Puntos", championship.playerScore[championship.playerIndices [0]]);
 				//Resultado
-				parameters.Add("Posición_final", championship.playerIndices [0]);
+				parameters.Add("Posición_final", PlayerPosition());
 				UnityAnalytics.CustomEvent(key, parameters);
 			}
 		}
@@ -453,7 +453,7 @@ public class GameControllerChampionship : GameController {
 		parameters.Add("Circuito", championship.actualCircuit);
 		parameters.Add("Circuito_long", circuitLength);
 		//Resultado
-		parameters.Add("Posición", championship.playerIndices [0]);
+		parameters.Add("Posición", PlayerPosition());
 
 		UnityAnalytics.CustomEvent(key, parameters);
 	}
