@@ -62,6 +62,14 @@ static class Play
         Choose(track);
     }
 
+    /// <summary>From the main menu: the shipped picture on the first car's slot, then back in Ajustes.</summary>
+    public static void PersonalizeFirstCar()
+    {
+        Choose(3);
+        Choose(0);
+        Run("l", "png " + CarPicture, "k", "k", "k", "k", "k", "k", "k", "k", "k", "k", "k", "l", "wait 1");
+    }
+
     /// <summary>Waits until the condition holds, at most a minute of game time.</summary>
     public static void WaitFor(Func<bool> condition)
     {

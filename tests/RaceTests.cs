@@ -329,9 +329,7 @@ public class RaceTests
     public void APersonalizedPlayerTwoGetsTheChosenLivesToo()
     {
         Play.ToMainMenu();
-        Play.Choose(3);
-        Play.Choose(0);
-        Play.Run("l", "png " + Play.CarPicture, "k", "k", "k", "k", "k", "k", "k", "k", "k", "k", "k", "l", "wait 1");
+        Play.PersonalizeFirstCar();
         Play.Choose(1);
         Play.Run("k", "k", "k", "k", "k", "l", "l", "k", "k", "l", "wait 1");
         Play.Choose(2);
@@ -346,9 +344,7 @@ public class RaceTests
     public void RGivesThePersonalizedCarItsSpriteBackAndEscapeLeavesTheRace()
     {
         Play.ToMainMenu();
-        Play.Choose(3);
-        Play.Choose(0);
-        Play.Run("l", "png " + Play.CarPicture, "k", "k", "k", "k", "k", "k", "k", "k", "k", "k", "k", "l", "wait 1");
+        Play.PersonalizeFirstCar();
         Play.Choose(2);
         Play.StartRace(1);
         Assert.Contains("Sprite (0.0, -6.0) [picture 30x20]", Play.Screen);
