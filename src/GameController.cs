@@ -48,7 +48,7 @@ public class GameController : MonoBehaviour {
 		/// Seconds after an obstacle spawn during which a star spawn is postponed, so the two never
 		/// appear almost together.
 		/// </summary>
-		float obstacleVsStartThreshold = 1.5f;
+		float obstacleVsStarThreshold = 1.5f;
 		float lastObstacleSpawnTime;
 		public GameMode gameMode;
 		public Animator canvasAnimator;
@@ -123,7 +123,7 @@ public class GameController : MonoBehaviour {
 						GameObject.Find("Music").GetComponent<MusicController>().ChangeToMenu();
 						Application.LoadLevel("MainMenu");
 				}
-				// Counts down from obstacleVsStartThreshold; SpawnStar only spawns once this
+				// Counts down from obstacleVsStarThreshold; SpawnStar only spawns once this
 				// reaches zero or below.
 				lastObstacleSpawnTime -= Time.deltaTime;
 		}
@@ -209,7 +209,7 @@ public class GameController : MonoBehaviour {
 				nextObstacleSpawnTime = Random.Range (minObstacleSpawnTime, maxObstacleSpawnTime);
 				nextObstacleSpawnTimeAux = nextObstacleSpawnTime;
 				// Opens the window during which stars are held back.
-				lastObstacleSpawnTime = obstacleVsStartThreshold;
+				lastObstacleSpawnTime = obstacleVsStarThreshold;
 		}
 
 		protected void UpdateObstacles(){

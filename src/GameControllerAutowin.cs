@@ -101,25 +101,25 @@ public class GameControllerAutowin : GameController {
 										// The player's points are passed last and the rivals' in
 										// standing order; the player is always playerIndices[3] in
 										// the InsertNewScores argument order.
-										circuitResults.ShowParameters1(championship.playerName[championship.playerIndices[0]], championship.playerName[championship.playerIndices[1]], championship.playerName[championship.playerIndices[2]], championship.playerName[championship.playerIndices[3]],
+										circuitResults.ShowCircuitPoints(championship.playerName[championship.playerIndices[0]], championship.playerName[championship.playerIndices[1]], championship.playerName[championship.playerIndices[2]], championship.playerName[championship.playerIndices[3]],
 										                               championship.pointsPerPosition[championship.playerIndices[1]],championship.pointsPerPosition[championship.playerIndices[2]],championship.pointsPerPosition[championship.playerIndices[3]],
 										                               championship.pointsPerPosition[championship.playerIndices[0]]);
 										championship.InsertNewScores(1, 2, 3, 0);
 										break;
 								case 2:
-										circuitResults.ShowParameters1(championship.playerName[championship.playerIndices[0]], championship.playerName[championship.playerIndices[1]], championship.playerName[championship.playerIndices[2]], championship.playerName[championship.playerIndices[3]],
+										circuitResults.ShowCircuitPoints(championship.playerName[championship.playerIndices[0]], championship.playerName[championship.playerIndices[1]], championship.playerName[championship.playerIndices[2]], championship.playerName[championship.playerIndices[3]],
 										                              championship.pointsPerPosition[championship.playerIndices[0]],championship.pointsPerPosition[championship.playerIndices[2]],championship.pointsPerPosition[championship.playerIndices[3]],
 										                               championship.pointsPerPosition[championship.playerIndices[1]]);
 										championship.InsertNewScores(0, 2, 3, 1);
 										break;
 								case 3:
-										circuitResults.ShowParameters1(championship.playerName[championship.playerIndices[0]], championship.playerName[championship.playerIndices[1]], championship.playerName[championship.playerIndices[2]], championship.playerName[championship.playerIndices[3]],
+										circuitResults.ShowCircuitPoints(championship.playerName[championship.playerIndices[0]], championship.playerName[championship.playerIndices[1]], championship.playerName[championship.playerIndices[2]], championship.playerName[championship.playerIndices[3]],
 										                               championship.pointsPerPosition[championship.playerIndices[0]],championship.pointsPerPosition[championship.playerIndices[1]],championship.pointsPerPosition[championship.playerIndices[3]],
 										                              championship.pointsPerPosition[championship.playerIndices[2]]);
 										championship.InsertNewScores(0, 1, 3, 2);
 										break;
 								case 4	:
-										circuitResults.ShowParameters1(championship.playerName[championship.playerIndices[0]], championship.playerName[championship.playerIndices[1]], championship.playerName[championship.playerIndices[2]], championship.playerName[championship.playerIndices[3]],
+										circuitResults.ShowCircuitPoints(championship.playerName[championship.playerIndices[0]], championship.playerName[championship.playerIndices[1]], championship.playerName[championship.playerIndices[2]], championship.playerName[championship.playerIndices[3]],
 										                               championship.pointsPerPosition[championship.playerIndices[0]],championship.pointsPerPosition[championship.playerIndices[1]],championship.pointsPerPosition[championship.playerIndices[2]],
 										                               championship.pointsPerPosition[championship.playerIndices[3]]);
 										championship.InsertNewScores(0, 1, 2, 3);
@@ -179,7 +179,7 @@ public class GameControllerAutowin : GameController {
 				// The first press shows the standings, the second moves to the next circuit or,
 				// after the third, to the final results.
 				if (resultsFase == 0){
-						circuitResults.ShowParameters2(championship.playerName[championship.playerIndices[0]], championship.playerName[championship.playerIndices[1]], championship.playerName[championship.playerIndices[2]], championship.playerName[championship.playerIndices[3]],
+						circuitResults.ShowStandings(championship.playerName[championship.playerIndices[0]], championship.playerName[championship.playerIndices[1]], championship.playerName[championship.playerIndices[2]], championship.playerName[championship.playerIndices[3]],
 						                               championship.playerUpDown [championship.playerIndices [0]], championship.playerUpDown [championship.playerIndices [1]], championship.playerUpDown [championship.playerIndices [2]], championship.playerUpDown [championship.playerIndices [3]],
 						                               championship.playerScore [championship.playerIndices [0]], championship.playerScore [championship.playerIndices [1]], championship.playerScore [championship.playerIndices [2]], championship.playerScore [championship.playerIndices [3]]);
 						resultsFase++;

@@ -238,7 +238,7 @@ public class GameControllerChampionship : GameController {
 				// Index 3 of playerName is the player and 0 to 2 are the enemies; the player's
 				// name is placed at its finishing position and the other names keep their order.
 				case 1:
-					circuitResults.ShowParameters1(championship.playerName[3], championship.playerName[0], championship.playerName[1], championship.playerName[2],
+					circuitResults.ShowCircuitPoints(championship.playerName[3], championship.playerName[0], championship.playerName[1], championship.playerName[2],
 					                               championship.pointsPerPosition[0], championship.pointsPerPosition[1], championship.pointsPerPosition[2], 
 					                               championship.pointsPerPosition[3]);
 					// The arguments give each name's finishing place, with the player last; for
@@ -247,21 +247,21 @@ public class GameControllerChampionship : GameController {
 					
 					break;
 				case 2:
-					circuitResults.ShowParameters1(championship.playerName[0], championship.playerName[3], championship.playerName[1], championship.playerName[2],
+					circuitResults.ShowCircuitPoints(championship.playerName[0], championship.playerName[3], championship.playerName[1], championship.playerName[2],
 					                               championship.pointsPerPosition[0], championship.pointsPerPosition[1], championship.pointsPerPosition[2], 
 					                               championship.pointsPerPosition[3]);
 					championship.InsertNewScores(0, 2, 3, 1);
 					
 					break;
 				case 3:
-					circuitResults.ShowParameters1(championship.playerName[0], championship.playerName[1], championship.playerName[3], championship.playerName[2],
+					circuitResults.ShowCircuitPoints(championship.playerName[0], championship.playerName[1], championship.playerName[3], championship.playerName[2],
 					                               championship.pointsPerPosition[0], championship.pointsPerPosition[1], championship.pointsPerPosition[2], 
 					                               championship.pointsPerPosition[3]);
 					championship.InsertNewScores(0, 1, 3, 2);
 					
 					break;
 				case 4:
-					circuitResults.ShowParameters1(championship.playerName[0], championship.playerName[1], championship.playerName[2], championship.playerName[3],
+					circuitResults.ShowCircuitPoints(championship.playerName[0], championship.playerName[1], championship.playerName[2], championship.playerName[3],
 					                               championship.pointsPerPosition[0], championship.pointsPerPosition[1], championship.pointsPerPosition[2], 
 					                               championship.pointsPerPosition[3]);
 					championship.InsertNewScores(0, 1, 2, 3);
@@ -334,7 +334,7 @@ public class GameControllerChampionship : GameController {
 		// final results.
 		if (resultsFase == 0) {
 			
-			circuitResults.ShowParameters2 (championship.playerName [championship.playerIndices [0]], 
+			circuitResults.ShowStandings (championship.playerName [championship.playerIndices [0]], 
 			                                championship.playerName [championship.playerIndices [1]], 
 			                                championship.playerName [championship.playerIndices [2]], 
 			                                championship.playerName [championship.playerIndices [3]],

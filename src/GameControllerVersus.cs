@@ -141,10 +141,10 @@ public class GameControllerVersus : GameController
         newCar.GetComponent<PlayerCarVersus>().gameVersus = this;
     }
 
-    private void SpawnObstacle(int it1, int it2)
+    private void SpawnObstacle(int minRail, int maxRail)
     {
         GameObject go = Instantiate(obstaclesPrefabs[Random.Range(0, obstaclesPrefabs.Length)],
-            new Vector3(road.railsX[Random.Range(it1, it2)], obstaclesSpawnPointY, 0), new Quaternion()) as GameObject;
+            new Vector3(road.railsX[Random.Range(minRail, maxRail)], obstaclesSpawnPointY, 0), new Quaternion()) as GameObject;
         obstacles.Add(go);
     }
 
@@ -165,9 +165,9 @@ public class GameControllerVersus : GameController
         nextObstacleSpawnTimeAux = nextObstacleSpawnTime;
     }
 
-    private void SpawnStar(int it1, int it2)
+    private void SpawnStar(int minRail, int maxRail)
     {
-        GameObject go = Instantiate(starPrefab, new Vector3(road.railsX[Random.Range(it1, it2)], obstaclesSpawnPointY, 0), new Quaternion()) as GameObject;
+        GameObject go = Instantiate(starPrefab, new Vector3(road.railsX[Random.Range(minRail, maxRail)], obstaclesSpawnPointY, 0), new Quaternion()) as GameObject;
         stars.Add(go);
     }
 

@@ -348,7 +348,7 @@ public class MainMenu : MonoBehaviour
         }
 
         // Set device id and write it on panel
-        parameters.deviceId = DeviceIdThing(SystemInfo.deviceUniqueIdentifier);
+        parameters.deviceId = ShortDeviceId(SystemInfo.deviceUniqueIdentifier);
         deviceIdText.text = "ID dispositivo: " + parameters.deviceId;
     }
 
@@ -445,9 +445,9 @@ public class MainMenu : MonoBehaviour
                 // itself.
                 if (Input.GetKeyDown(KeyCode.Space))
                 {
-                    Transform auxTr2 = currentSelectors[selectorSelected].transform.FindChild("Arrow");
-                    auxTr2.GetComponent<Animator>().SetTrigger("Pressed");
-                    ExecuteEvents.Execute(auxTr2.GetComponent<Button>().gameObject, pointer, ExecuteEvents.pointerClickHandler);
+                    Transform arrowTr = currentSelectors[selectorSelected].transform.FindChild("Arrow");
+                    arrowTr.GetComponent<Animator>().SetTrigger("Pressed");
+                    ExecuteEvents.Execute(arrowTr.GetComponent<Button>().gameObject, pointer, ExecuteEvents.pointerClickHandler);
                 }
                 if (Input.GetKeyDown(KeyCode.Return))
                 {
@@ -1272,8 +1272,8 @@ public class MainMenu : MonoBehaviour
                         // The released button's animator is set back to "Normal" 0.05 s later.
                         // Only one button is remembered, so a second press within that time
                         // replaces it.
-                        aux = currentButtons[buttonSelected];
-                        Invoke("wat", 0.05f);
+                        releasedButton = currentButtons[buttonSelected];
+                        Invoke("SetReleasedButtonNormal", 0.05f);
                     }
                     buttonSelected = (buttonSelected + 1) % currentButtons.Length;
                     // Selected button
@@ -1283,10 +1283,10 @@ public class MainMenu : MonoBehaviour
                 break;
         }
     }
-    private Button aux;
-    public void wat()
+    private Button releasedButton;
+    public void SetReleasedButtonNormal()
     {
-        aux.GetComponent<Animator>().SetTrigger("Normal");
+        releasedButton.GetComponent<Animator>().SetTrigger("Normal");
     }
 
     /// <summary>
@@ -1520,7 +1520,7 @@ public class MainMenu : MonoBehaviour
     /// digit. Example: "ABCDEFGHIJKL" gives "ACEGIK" plus (71+72+73+74+75+76) % 100 = 41, so the
     /// result is "ACEGIK41".
     /// </summary>
-    private string DeviceIdThing(string id)
+    private string ShortDeviceId(string id)
     {
         string newid = string.Empty;
         if (id.Length >= 12)

@@ -85,12 +85,12 @@ public class ResultsCircuit : MonoBehaviour {
     /// Race view: hides the arrows and shows each player's points gained with a leading plus sign.
     /// All four array entries must exist.
     /// </summary>
-    public void ShowParameters1(string player1name, string player2name, string player3name, string player4name,
+    public void ShowCircuitPoints(string player1name, string player2name, string player3name, string player4name,
         int player1points, int player2points, int player3points, int player4points)
     {
-        foreach (Image iI in playerArrow)
+        foreach (Image arrow in playerArrow)
         {
-            iI.gameObject.SetActive(false);
+            arrow.gameObject.SetActive(false);
         }
         playerNameText[0].text = player1name;
         playerNameText[1].text = player2name;
@@ -107,7 +107,7 @@ public class ResultsCircuit : MonoBehaviour {
     /// <summary>
     /// Standings view: each icon value indexes arrowsSprites and must be within its range.
     /// </summary>
-    public void ShowParameters2(string player1name, string player2name, string player3name, string player4name,
+    public void ShowStandings(string player1name, string player2name, string player3name, string player4name,
         int player1Icon, int player2Icon, int player3Icon, int player4Icon,
         int player1points, int player2points, int player3points, int player4points)
     {
@@ -116,9 +116,9 @@ public class ResultsCircuit : MonoBehaviour {
         playerNameText[2].text = player3name;
         playerNameText[3].text = player4name;
 
-        foreach (Image iI in playerArrow)
+        foreach (Image arrow in playerArrow)
         {
-            iI.gameObject.SetActive(true);
+            arrow.gameObject.SetActive(true);
         }
 
         playerArrow[0].sprite = arrowsSprites[player1Icon];

@@ -80,9 +80,9 @@ public class ResultsMenu : MonoBehaviour
         // "12.345". Larger scores get only one dot.
         if (score > 999)
         {
-            string leftValue = "." + (score % 1000).ToString("000");
-            string rightValue = ((int)score / 1000).ToString();
-            s = rightValue + leftValue;
+            string rightValue = "." + (score % 1000).ToString("000");
+            string leftValue = ((int)score / 1000).ToString();
+            s = leftValue + rightValue;
         }
 
         scoresText[0].text = s;
@@ -95,10 +95,10 @@ public class ResultsMenu : MonoBehaviour
         scoresText[0].text = playerText;
 
         int seconds = (int)Mathf.FloorToInt(time);
-        // This is really hundredths of a second: 3.457 s gives seconds 3 and 45, shown as "3:45".
-        int milliseconds = (int)((time * 100) % 100);
+        // 3.457 s gives seconds 3 and hundredths 45, shown as "3:45".
+        int hundredths = (int)((time * 100) % 100);
 
-        string timeString = string.Format("{0:0}:{1:00}", seconds, milliseconds);
+        string timeString = string.Format("{0:0}:{1:00}", seconds, hundredths);
         scoresText[2].text = timeString.ToString();
     }
 
