@@ -176,7 +176,7 @@ public class GameController : MonoBehaviour {
 				car.latDispVel = 5.0f;
 				// Integer division picks the middle lane: 3 lanes gives 1, 4 lanes gives 2.
 				car.initialRail = car.rail = road.railsX.Length / 2;
-				car.GetComponent<PlayerCar> ().SetDirectionArrow (directionArrow);
+				car.SetDirectionArrow (directionArrow);
 		}
 
 		virtual protected void AddComponentToCar (GameObject newCar) { }

@@ -1429,9 +1429,7 @@ public class MainMenu : MonoBehaviour
         {
             if (parameters.obstacleSpritePersonalized[i])
             {
-                // The literal 4 must match numberOfCarsImages, which is the offset of the first
-                // obstacle button.
-                Image pImage = personalizarButtons[4 + i].transform.FindChild("Image").GetComponent<Image>();
+                Image pImage = personalizarButtons[numberOfCarsImages + i].transform.FindChild("Image").GetComponent<Image>();
                 pImage.color = Color.white;
                 pImage.sprite = parameters.actualObstacleSprites[i];
             }

@@ -81,7 +81,7 @@ public class ResultsMenu : MonoBehaviour
         if (score > 999)
         {
             string rightValue = "." + (score % 1000).ToString("000");
-            string leftValue = ((int)score / 1000).ToString();
+            string leftValue = (score / 1000).ToString();
             s = leftValue + rightValue;
         }
 
@@ -94,12 +94,12 @@ public class ResultsMenu : MonoBehaviour
     {
         scoresText[0].text = playerText;
 
-        int seconds = (int)Mathf.FloorToInt(time);
+        int seconds = Mathf.FloorToInt(time);
         // 3.457 s gives seconds 3 and hundredths 45, shown as "3:45".
         int hundredths = (int)((time * 100) % 100);
 
         string timeString = string.Format("{0:0}:{1:00}", seconds, hundredths);
-        scoresText[2].text = timeString.ToString();
+        scoresText[2].text = timeString;
     }
 
     public void SetParametersChampionship(int playerPosition, int cupId)
