@@ -66,9 +66,7 @@ namespace UnityEngine
             try { scenes[name](); }
             finally { loading = false; }
             foreach (GameObject go in objects.GetRange(first, objects.Count - first))
-                if (go.activeInHierarchy)
-                    foreach (Component c in go.components.ToArray())
-                        if (c is MonoBehaviour mb && !mb.awoken && !mb.destroyed) Awake(mb);
+                if (go.activeInHierarchy) AwakeScripts(go);
             RunStarts();
         }
 
@@ -134,9 +132,14 @@ namespace UnityEngine
         internal static void Wake(GameObject go)
         {
             if (loading || go.isPrefab || !go.activeInHierarchy) return;
+            AwakeScripts(go);
+            foreach (Transform child in go.transform) Wake(child.gameObject);
+        }
+
+        static void AwakeScripts(GameObject go)
+        {
             foreach (Component c in go.components.ToArray())
                 if (c is MonoBehaviour mb && !mb.awoken && !mb.destroyed) Awake(mb);
-            foreach (Transform child in go.transform) Wake(child.gameObject);
         }
 
         internal static void Invoke(MonoBehaviour target, string method, float delay)

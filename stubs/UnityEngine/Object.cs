@@ -151,12 +151,7 @@ namespace UnityEngine
             if (value) Engine.Wake(this);
         }
 
-        public T GetComponent<T>()
-        {
-            foreach (Component c in components)
-                if (c is T t && !c.destroyed) return t;
-            return default(T);
-        }
+        public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 
         public Component GetComponent(Type type)
         {
